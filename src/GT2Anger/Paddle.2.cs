@@ -1,0 +1,19 @@
+using Microsoft.Xna.Framework;
+
+namespace GT2Anger
+{
+    class Paddle
+    {
+        public Point pos;
+        public int speed;
+		public float Height;
+
+        public Paddle(int x, int y, float height)
+        {
+            pos = new Point(x,y);
+            // Every paddle starts at speed 6; only the height differs.
+            speed = 6;
+			Height = height;
+        }
+    }
+}
