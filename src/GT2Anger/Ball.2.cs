@@ -3,12 +3,8 @@ using Microsoft.Xna.Framework;
 
 namespace GT2Anger
 {
-    class Ball
+    partial class Ball
     {
-        public Point pos;
-		public int h_speed, v_speed;
-		public float Rotation;
-
         public Ball(int x, int y)
         {
 			Rotation = 1;

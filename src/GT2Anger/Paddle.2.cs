@@ -2,12 +2,8 @@ using Microsoft.Xna.Framework;
 
 namespace GT2Anger
 {
-    class Paddle
+    partial class Paddle
     {
-        public Point pos;
-        public int speed;
-		public float Height;
-
         public Paddle(int x, int y, float height)
         {
             pos = new Point(x,y);

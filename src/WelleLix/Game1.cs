@@ -8,8 +8,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using GT2Anger;
 using Avatar_Jetpack.GameScreens.MenuScreens;
 
@@ -812,7 +810,7 @@ namespace WelleLix
             {
                 minusVal = 1;
             }
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             GraphicsDevice.Clear(Color.Black);
 
@@ -1703,7 +1701,7 @@ namespace WelleLix
         {
             if (evolved)
             {
-                spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Texture, SaveStateMode.SaveState);
+                spriteBatch.Begin(SpriteSortMode.Texture, BlendState.Additive);
                 spriteBatch.Draw(t_background, new Rectangle(0, 0, t_background.Width, t_background.Height), Color.White);
                 spriteBatch.End();
             }
@@ -1824,6 +1822,12 @@ namespace WelleLix
                     break;
                 case Buttons.Y:
                     if (Game1.currentState.Buttons.Y == ButtonState.Pressed && Game1.lastState.Buttons.Y == ButtonState.Released)
+                    {
+                        return true;
+                    }
+                    break;
+                case Buttons.X:
+                    if (Game1.currentState.Buttons.X == ButtonState.Pressed && Game1.lastState.Buttons.X == ButtonState.Released)
                     {
                         return true;
                     }
@@ -1968,6 +1972,12 @@ namespace WelleLix
                             return true;
                         }
                         break;
+                    case Buttons.X:
+                        if (Game1.currentState2.Buttons.X == ButtonState.Pressed && Game1.lastState2.Buttons.X == ButtonState.Released)
+                        {
+                            return true;
+                        }
+                        break;
                     case Buttons.B:
                         if (Game1.currentState2.Buttons.B == ButtonState.Pressed && Game1.lastState2.Buttons.B == ButtonState.Released)
                         {
@@ -2100,7 +2110,7 @@ namespace WelleLix
         /// </summary>
         public void UpdateIntro(GameTime gameTime)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
             switch (IntroState)
             {

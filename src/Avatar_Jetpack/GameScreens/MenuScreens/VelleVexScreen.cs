@@ -46,8 +46,7 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
 
         public override void Draw(GameTime gameTime, ref SpriteBatch Sprite)
         {
-            // SaveState puts the device state back after End.
-            Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Sprite.Draw(Background, Vector2.Zero, Color.White);
             BoxManager.Draw(Sprite);
             Sprite.End();            
