@@ -65,11 +65,11 @@ namespace WelleLix.Tests
             Frames(2);
             StartIgnoredBeforeIntroEnds = Get<int>("ActiveUpdate") == 1;
             Pad(PlayerOnePad, Start, false);
-            Until(() => (int)Field(Game, "IntroState") == 3);
+            Until(() => Now<int>("IntroState") == 3);
             Pad(PlayerOnePad, Start, true);
-            Until(() => (int)Field(Game, "ActiveUpdate") == 0);
+            Until(() => Now<int>("ActiveUpdate") == 0);
             Pad(PlayerOnePad, Start, false);
-            Until(() => (bool)Field(Game, "TransitionDone"));
+            Until(() => Now<bool>("TransitionDone"));
             IntroUnloaded = Get<Texture2D>("InfoBackground").IsDisposed;
             FirstPlayer = Get<PlayerIndex>("firstPlayerIndex");
         }
@@ -111,9 +111,17 @@ namespace WelleLix.Tests
             throw new TimeoutException("Not reached in " + frames + " frames");
         }
 
+        /// <summary>
+        /// Presses or releases a pad button; only on the game thread, inside Do.
+        /// </summary>
+        public void Button(int pad, int button, bool down)
+        {
+            SDL_JoystickSetVirtualButton(pads[pad], button, (byte)(down ? 1 : 0));
+        }
+
         public void Pad(int pad, int button, bool down)
         {
-            Do(() => SDL_JoystickSetVirtualButton(pads[pad], button, (byte)(down ? 1 : 0)));
+            Do(() => Button(pad, button, down));
         }
 
         public void Tap(int pad, int button)
@@ -147,23 +155,44 @@ namespace WelleLix.Tests
             return owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
         }
 
+        /// <summary>
+        /// Reads a field of Game1; only on the game thread, inside Do.
+        /// </summary>
+        public T Now<T>(string name)
+        {
+            return (T)Field(Game, name);
+        }
+
         public T Get<T>(string name)
         {
             return Do(() => (T)Field(Game, name));
         }
 
-        public void Set(string name, object value)
+        /// <summary>
+        /// Writes a field of Game1; only on the game thread, inside Do.
+        /// </summary>
+        public void Put(string name, object value)
         {
-            Do(() => FieldInfo(Game, name).SetValue(Game, value));
+            FieldInfo(Game, name).SetValue(Game, value);
         }
 
         /// <summary>
-        /// Calls one of Game1's own methods on the game thread, between two frames.
+        /// Calls one of Game1's own methods; only on the game thread, inside Do.
         /// </summary>
-        public object Call(string name, params object[] args)
+        public object Invoke(string name, params object[] args)
         {
-            return Do(() => typeof(Game1).GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null,
-                Array.ConvertAll(args, a => a.GetType()), null).Invoke(Game, args));
+            return typeof(Game1).GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null,
+                Array.ConvertAll(args, a => a.GetType()), null).Invoke(Game, args);
+        }
+
+        /// <summary>
+        /// Holds a pad button for some frames and gives the number of updates that saw it held.
+        /// </summary>
+        public int Hold(int pad, int button, int frames)
+        {
+            int from = Do(() => { Button(pad, button, true); return Updates; });
+            Frames(frames);
+            return Do(() => { Button(pad, button, false); return Updates; }) - from;
         }
 
         /// <summary>
@@ -173,9 +202,9 @@ namespace WelleLix.Tests
         {
             Do(() =>
             {
-                foreach (IntPtr pad in pads)
-                    for (int b = 0; b < 15; b++)
-                        SDL_JoystickSetVirtualButton(pad, b, 0);
+                for (int pad = 0; pad < 2; pad++)
+                    for (int button = 0; button < 15; button++)
+                        Button(pad, button, false);
             });
             foreach (int key in Keys)
                 Key(key, false);
@@ -183,10 +212,10 @@ namespace WelleLix.Tests
             {
                 foreach (var (name, value) in new (string, object)[] { ("ActiveUpdate", 0), ("QuitScreen", false), ("menuSelection", 0),
                     ("FirstRun", true), ("Pause", false), ("player2Found", false), ("DisplaySignInNotification", false), ("signInCount", 120) })
-                    FieldInfo(Game, name).SetValue(Game, value);
+                    Put(name, value);
                 Game1.numplayers = 1;
             });
-            Until(() => (bool)Field(Game, "TransitionDone"));
+            Until(() => Now<bool>("TransitionDone"));
             Frames(2);
         }
 
@@ -198,7 +227,7 @@ namespace WelleLix.Tests
             for (int i = 0; i < item; i++)
                 Tap(PlayerOnePad, Down);
             Tap(PlayerOnePad, A);
-            Until(() => (int)Field(Game, "ActiveUpdate") == screen && (bool)Field(Game, "TransitionDone"));
+            Until(() => Now<int>("ActiveUpdate") == screen && Now<bool>("TransitionDone"));
         }
 
         /// <summary>
@@ -208,9 +237,9 @@ namespace WelleLix.Tests
         {
             Menu(0, 2);
             Tap(PlayerOnePad, Start);
-            Until(() => (int)Field(Game, "ActiveUpdate") == 7 && (bool)Field(Game, "TransitionDone"));
+            Until(() => Now<int>("ActiveUpdate") == 7 && Now<bool>("TransitionDone"));
             Tap(PlayerOnePad, A);
-            Until(() => (bool)Field(Game, "Active"));
+            Until(() => Now<bool>("Active"));
         }
 
         public void Dispose()
