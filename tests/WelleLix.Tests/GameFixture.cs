@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
+using GT2Anger;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -12,6 +13,24 @@ namespace WelleLix.Tests
     [CollectionDefinition("Game")]
     public class GameCollection : ICollectionFixture<GameFixture>
     {
+    }
+
+    /// <summary>
+    /// Starts each test on the main menu, with nothing pressed.
+    /// </summary>
+    public abstract class GameTest
+    {
+        protected readonly GameFixture game;
+
+        protected GameTest(GameFixture fixture)
+        {
+            game = fixture;
+            game.Home();
+        }
+
+        internal Ball Ball => game.Now<Ball>("ball");
+        internal Paddle Paddle1 => game.Now<Paddle>("paddle1");
+        internal Paddle Paddle2 => game.Now<Paddle>("paddle2");
     }
 
     /// <summary>

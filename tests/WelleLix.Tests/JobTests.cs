@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Avatar_Jetpack.GameScreens.MenuScreens;
-using GT2Anger;
 using Microsoft.Xna.Framework;
 using Xunit;
 using static WelleLix.Tests.GameFixture;
@@ -8,19 +7,12 @@ using static WelleLix.Tests.GameFixture;
 namespace WelleLix.Tests
 {
     [Collection("Game")]
-    public class JobTests
+    public class JobTests : GameTest
     {
-        readonly GameFixture game;
-
         public JobTests(GameFixture fixture)
+            : base(fixture)
         {
-            game = fixture;
-            game.Home();
         }
-
-        Ball Ball => game.Now<Ball>("ball");
-        Paddle Paddle1 => game.Now<Paddle>("paddle1");
-        Paddle Paddle2 => game.Now<Paddle>("paddle2");
 
         [Fact]
         public void StartTakesThePadThatPressedItAsPlayerOneAndOpensTheMenu()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Avatar_Jetpack.GameScreens.MenuScreens;
-using GT2Anger;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -9,19 +8,12 @@ using Xunit;
 namespace WelleLix.Tests
 {
     [Collection("Game")]
-    public class RulesTests
+    public class RulesTests : GameTest
     {
-        readonly GameFixture game;
-
         public RulesTests(GameFixture fixture)
+            : base(fixture)
         {
-            game = fixture;
-            game.Home();
         }
-
-        Ball Ball => game.Now<Ball>("ball");
-        Paddle Paddle1 => game.Now<Paddle>("paddle1");
-        Paddle Paddle2 => game.Now<Paddle>("paddle2");
 
         [Fact]
         public void AngerClearsTheLastEffectThenChangesAPaddleOrQueuesAFlip()
