@@ -88,7 +88,7 @@ namespace WelleLix.Tests
             Pad(PlayerOnePad, Start, true);
             Until(() => Now<int>("ActiveUpdate") == 0);
             Pad(PlayerOnePad, Start, false);
-            Until(() => Now<bool>("TransitionDone"));
+            Reached(0);
             IntroUnloaded = Get<Texture2D>("InfoBackground").IsDisposed;
             FirstPlayer = Get<PlayerIndex>("firstPlayerIndex");
         }
@@ -184,7 +184,7 @@ namespace WelleLix.Tests
 
         public T Get<T>(string name)
         {
-            return Do(() => (T)Field(Game, name));
+            return Do(() => Now<T>(name));
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace WelleLix.Tests
                     Put(name, value);
                 Game1.numplayers = 1;
             });
-            Until(() => Now<bool>("TransitionDone"));
+            Reached(0);
             Frames(2);
         }
 
@@ -246,6 +246,14 @@ namespace WelleLix.Tests
             for (int i = 0; i < item; i++)
                 Tap(PlayerOnePad, Down);
             Tap(PlayerOnePad, A);
+            Reached(screen);
+        }
+
+        /// <summary>
+        /// Waits until the game runs the screen with its wipe done.
+        /// </summary>
+        public void Reached(int screen)
+        {
             Until(() => Now<int>("ActiveUpdate") == screen && Now<bool>("TransitionDone"));
         }
 
@@ -256,7 +264,7 @@ namespace WelleLix.Tests
         {
             Menu(0, 2);
             Tap(PlayerOnePad, Start);
-            Until(() => Now<int>("ActiveUpdate") == 7 && Now<bool>("TransitionDone"));
+            Reached(7);
             Tap(PlayerOnePad, A);
             Until(() => Now<bool>("Active"));
         }

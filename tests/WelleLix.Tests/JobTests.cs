@@ -57,7 +57,7 @@ namespace WelleLix.Tests
 
             game.TapKey(KeyEscape);
             Assert.Equal(0, game.Get<int>("ActiveUpdate"));
-            game.Until(() => game.Now<bool>("TransitionDone"));
+            game.Reached(0);
             game.Menu(0, 2);
             game.Tap(PlayerOnePad, Start);
             Assert.Equal(7, game.Get<int>("ActiveUpdate"));
@@ -68,7 +68,7 @@ namespace WelleLix.Tests
         {
             game.Menu(0, 2);
             game.Tap(PlayerOnePad, Start);
-            game.Until(() => game.Now<int>("ActiveUpdate") == 7 && game.Now<bool>("TransitionDone"));
+            game.Reached(7);
             Assert.False(game.Get<bool>("Active"));
             game.TapKey(KeyEnter);
             Assert.True(game.Get<bool>("Active"));
@@ -160,9 +160,9 @@ namespace WelleLix.Tests
             game.Tap(OtherPad, Start);
             Assert.Equal(2, game.Get<int>("ActiveUpdate"));
             Assert.Equal(PlayerIndex.One, game.Get<PlayerIndex>("secondPlayerIndex"));
-            game.Until(() => game.Now<bool>("TransitionDone"));
+            game.Reached(2);
             game.Tap(OtherPad, Start);
-            game.Until(() => game.Now<int>("ActiveUpdate") == 7 && game.Now<bool>("TransitionDone"));
+            game.Reached(7);
             game.Tap(OtherPad, A);
             Assert.True(game.Get<bool>("Active"));
 
