@@ -612,8 +612,7 @@ namespace WelleLix
             {
 
                 // In two-player mode navigation is blocked until the second pad has pressed Start.
-                // Up and Down keys are swapped relative to the pad directions here.
-                if ((menuCount <= 0 && CheckInput(Buttons.LeftThumbstickDown)) || CheckInput(Buttons.DPadDown) || (currentKState.IsKeyDown(Keys.Up) && lastKState.IsKeyUp(Keys.Up)))
+                if ((menuCount <= 0 && CheckInput(Buttons.LeftThumbstickDown)) || CheckInput(Buttons.DPadDown) || (currentKState.IsKeyDown(Keys.Down) && lastKState.IsKeyUp(Keys.Down)))
                 {
                     if (numplayers == 1 || player2Found)
                     {
@@ -643,7 +642,7 @@ namespace WelleLix
                     }
                 }
 
-                if ((menuCount <= 0 && CheckInput(Buttons.LeftThumbstickUp)) || CheckInput(Buttons.DPadUp) || (currentKState.IsKeyDown(Keys.Down) && lastKState.IsKeyUp(Keys.Down)))
+                if ((menuCount <= 0 && CheckInput(Buttons.LeftThumbstickUp)) || CheckInput(Buttons.DPadUp) || (currentKState.IsKeyDown(Keys.Up) && lastKState.IsKeyUp(Keys.Up)))
                 {
                     if (numplayers == 1 || player2Found)
                     {
@@ -936,7 +935,6 @@ namespace WelleLix
         {
             if (FirstRun)
             {
-                ResetGame(false);
                 Active = false;
                 MediaPlayer.IsRepeating = true;
                 MediaPlayer.Volume = 0.5f;
@@ -945,6 +943,7 @@ namespace WelleLix
                 // Match time limit in frames; UpdateTime ends the match when it runs out.
                 levelTime = 18000;
                 score2 = 0;
+                ResetGame(false);
                 R = 0;
                 G = 0;
                 B = 0;
@@ -1113,7 +1112,14 @@ namespace WelleLix
             levelTime--;
             if (levelTime < 0)
             {
-                gameOver = true;
+                if (score > score2)
+                {
+                    Win = true;
+                }
+                else
+                {
+                    gameOver = true;
+                }
             }
         }
 
@@ -2154,7 +2160,6 @@ namespace WelleLix
                             {
                                 firstPlayerIndex = (PlayerIndex)i;
                                 player1Found = true;
-                                ActivateTransition();
                                 ActiveUpdate = 0;
                                 ActivateTransition();
                                 // Setting i past the limit stops the scan, so only the lowest pad
@@ -2228,7 +2233,7 @@ namespace WelleLix
 
         /// <summary>
         /// Cycles the sky colour 0.001 per frame: R, then G, then B up to 1, then down again in the
-        /// same order. After the cycle, ResetColor restarts it from yellow. solarCount phases move
+        /// same order. After the cycle it restarts from yellow. solarCount phases move
         /// the sun and moon across about 6000 frames.
         /// </summary>
         public void UpdateColor()
@@ -2279,7 +2284,9 @@ namespace WelleLix
                         else
                         {
                             colorUp = true;
-                            ResetColor();
+                            R = 1;
+                            G = 1;
+                            B = 0;
                         }
                     }
                 }

@@ -24,7 +24,7 @@ namespace WelleLix.Tests
         }
 
         [Fact]
-        public void MenuStepsAndWrapsWithThePadAndTheKeyboardTheOtherWay()
+        public void MenuStepsAndWrapsWithThePadAndTheKeyboard()
         {
             game.Tap(PlayerOnePad, Down);
             Assert.Equal(1, game.Get<int>("menuSelection"));
@@ -33,10 +33,10 @@ namespace WelleLix.Tests
             Assert.Equal(3, game.Get<int>("menuSelection"));
             game.Tap(PlayerOnePad, Down);
             Assert.Equal(0, game.Get<int>("menuSelection"));
-            game.TapKey(KeyUp);
+            game.TapKey(KeyDown);
             Assert.Equal(1, game.Get<int>("menuSelection"));
-            game.TapKey(KeyDown);
-            game.TapKey(KeyDown);
+            game.TapKey(KeyUp);
+            game.TapKey(KeyUp);
             Assert.Equal(3, game.Get<int>("menuSelection"));
         }
 
@@ -64,7 +64,7 @@ namespace WelleLix.Tests
         }
 
         [Fact]
-        public void SoloMatchFollowsTheBallScoresAndEndsAtTenPoints()
+        public void SoloMatchFollowsTheBallScoresAndEndsAtTenPointsOrOnTimeWithTheLeaderWinning()
         {
             game.Menu(0, 2);
             game.Tap(PlayerOnePad, Start);
@@ -116,6 +116,20 @@ namespace WelleLix.Tests
             game.Frames(2);
             Assert.Equal(10, game.Get<int>("score"));
             Assert.True(game.Get<bool>("Win"));
+
+            game.Tap(PlayerOnePad, A);
+            game.Frames(1);
+            Assert.False(game.Get<bool>("Win"));
+            game.Tap(PlayerOnePad, A);
+            game.Do(() =>
+            {
+                game.Put("score", 3);
+                game.Put("score2", 1);
+                game.Put("levelTime", 0);
+            });
+            game.Frames(2);
+            Assert.True(game.Get<bool>("Win"));
+            Assert.False(game.Get<bool>("gameOver"));
             game.Tap(PlayerOnePad, B);
             Assert.Equal(0, game.Get<int>("ActiveUpdate"));
         }
@@ -182,7 +196,8 @@ namespace WelleLix.Tests
             game.Menu(2, 4);
             object manager = Field(game.Get<VelleVexScreen>("velleVexScreen"), "BoxManager");
             int Selected() => game.Do(() => (int)Field(manager, "selectedIndex"));
-            BoxArtObject Box() => ((List<BoxArtObject>)Field(manager, "Boxes"))[(int)Field(manager, "selectedIndex")];
+            List<BoxArtObject> Boxes() => (List<BoxArtObject>)Field(manager, "Boxes");
+            BoxArtObject Box() => Boxes()[(int)Field(manager, "selectedIndex")];
 
             int start = Selected();
             game.Tap(PlayerOnePad, Left);
@@ -192,9 +207,11 @@ namespace WelleLix.Tests
             for (int i = 0; i < 12; i++)
                 game.Tap(PlayerOnePad, Left);
             Assert.Equal(10, Selected());
+            Assert.Equal(0, game.Do(() => Boxes()[0].DesiredColor.A));
             for (int i = 0; i < 12; i++)
                 game.Tap(PlayerOnePad, Right);
             Assert.Equal(0, Selected());
+            Assert.Equal(0, game.Do(() => Boxes()[10].DesiredColor.A));
 
             Assert.Equal(0, game.Do(() => Box().screenShotIndex));
             game.Tap(PlayerOnePad, Up);

@@ -191,7 +191,7 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
             {
                 pos.Y = CenterPos.Y - ((i-selectedIndex) * BoxOffset);
                 pos.X = CenterPos.X - ((i - selectedIndex) * BoxXOffset);
-                c.A = (byte)(CenterAlpha - ((i - selectedIndex) * AlphaOffset));
+                c.A = (byte)System.Math.Max(0, CenterAlpha - ((i - selectedIndex) * AlphaOffset));
                 Boxes[i].SetDesired(pos, c,.66f);
             }
 
@@ -200,7 +200,7 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
             {
                 pos.Y = CenterPos.Y - ((selectedIndex - i) * BoxOffset);
                 pos.X = CenterPos.X + ((selectedIndex - i) * BoxXOffset);
-                c.A = (byte)(CenterAlpha - ((selectedIndex - i) * AlphaOffset));
+                c.A = (byte)System.Math.Max(0, CenterAlpha - ((selectedIndex - i) * AlphaOffset));
                 Boxes[i].SetDesired(pos, c, .66f);
             }
 
