@@ -74,8 +74,7 @@ namespace WelleLix {
 
 		public void Update(GameTime gameTime) {
 			if (!done) {
-				float GameTime = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-				timer += GameTime;
+				timer += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
 				// The timer resets to 0 and the overshoot is lost, so at most one frame advances
 				// per Update.
 				if (timer > interval) {

@@ -182,7 +182,6 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
 
         public void SetBoxes()
         {
-            Rectangle des = new Rectangle((int)CenterPos.X, (int)CenterPos.Y, 225, 271);
             Color c = Color.White;
             Vector2 pos = Vector2.Zero;
             // Boxes after the selected one go left by 100 and down by 10 per step, with alpha
@@ -204,9 +203,9 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
                 Boxes[i].SetDesired(pos, c, .66f);
             }
 
-            pos.Y = (int)CenterPos.Y;
+            pos.Y = CenterPos.Y;
             // The selected box sits 60 left of centre at full scale and opacity.
-            pos.X = (int)CenterPos.X -60;
+            pos.X = CenterPos.X -60;
             Boxes[selectedIndex].SetDesired(pos, Color.White, SelectedScale);
 
             // Runs after all targets are set, so each box eases toward this frame's layout.
@@ -233,13 +232,12 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
             Boxes[selectedIndex].DrawSelected(sprite);
         }
 
-        public void NextScreenShot()
+        public void PreviousScreenShot()
         {
-            // Crossed on purpose by the caller mapping: next here steps the box backwards.
             Boxes[selectedIndex].PreviousScreenShot();
         }
 
-        public void PrevScreenShot()
+        public void NextScreenShot()
         {
             Boxes[selectedIndex].NextScreenShot();
         }

@@ -28,13 +28,12 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
             // so the carousel stops moving if Update is skipped.
             BoxManager.SetBoxes();
 
-            // Up calls the manager's NextScreenShot, which steps the box's screenshot backwards;
-            // down steps it forwards.
+            // Up steps the box's screenshot backwards; down steps it forwards.
             if (WelleLix.Game1.CheckInput(Buttons.LeftThumbstickUp) || WelleLix.Game1.CheckInput(Buttons.RightThumbstickUp) || WelleLix.Game1.CheckInput(Buttons.DPadUp))
-                BoxManager.NextScreenShot();
+                BoxManager.PreviousScreenShot();
 
             if (WelleLix.Game1.CheckInput(Buttons.LeftThumbstickDown) || WelleLix.Game1.CheckInput(Buttons.RightThumbstickDown) || WelleLix.Game1.CheckInput(Buttons.DPadDown))
-                BoxManager.PrevScreenShot();
+                BoxManager.NextScreenShot();
 
             // Left raises the selected index and right lowers it.
             if (WelleLix.Game1.CheckInput(Buttons.LeftThumbstickLeft) || WelleLix.Game1.CheckInput(Buttons.RightThumbstickLeft) || WelleLix.Game1.CheckInput(Buttons.DPadLeft))
