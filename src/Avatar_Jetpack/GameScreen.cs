@@ -8,13 +8,11 @@ using Microsoft.Xna.Framework.Input;
 namespace Avatar_Jetpack
 {
     /// <summary>
-    /// This class is the parent object for all game screens.
+    /// This class is the parent object for all game screens. The base methods do nothing, so a
+    /// screen overrides only what it uses.
     /// </summary>
     public class GameScreen
     {
-        /// <summary>
-        /// The base methods do nothing, so a screen overrides only what it uses.
-        /// </summary>
         public bool Quit = false;
 
         /// <summary>

@@ -68,11 +68,6 @@ namespace WelleLix
         int ActiveUpdate = 1;
         int menuSelection = 0;
         int Difficulty = 3;
-        /// <summary>
-        /// Difficulty level for the match. It is recomputed from the dial angle on the dial screen
-        /// and used by DetermineAnger to scale how often anger effects fire and how many kinds can
-        /// be drawn.
-        /// </summary>
         int activeState = 14, activeState2 = 14;
 
         float timeElapsed = 0.0f;
@@ -230,10 +225,6 @@ namespace WelleLix
 
         bool starpower = false, starpower2 = false;
 
-        /// <summary>
-        /// Sky colours run from darkest at index 0 to lightest at index 6. UpdateBackground chooses
-        /// among them by the score difference.
-        /// </summary>
         Color StarColor = Color.Blue, ColorOrange = new Color(1f, 0.41f, 0f);
         int colorCount = 0, starpowerCount = 900;
 
@@ -295,6 +286,10 @@ namespace WelleLix
 
         int solarCount = 0;
 
+        /// <summary>
+        /// Sky colours run from darkest at index 0 to lightest at index 6. UpdateBackground chooses
+        /// among them by the score difference.
+        /// </summary>
         Color[] skyColor = new Color[7];
 
         List<Texture2D> CloudTxt = new List<Texture2D>();
@@ -382,10 +377,6 @@ namespace WelleLix
             base.Initialize();
         }
 
-        /// <summary>
-        /// Sky colours run from darkest at index 0 to lightest at index 6. UpdateBackground chooses
-        /// among them by the score difference.
-        /// </summary>
         int colorCount1 = 0;
        
 
@@ -1502,17 +1493,17 @@ namespace WelleLix
         /// </summary>
         private void DetermineAnger()
         {
-            int evilVar = level + 1 + 1;
+            int evilStateCount = level + 2;
             if (rand.Next(150 - (level * 12)) == 2)
             {
-                UpdateAnger(rand.Next(evilVar), 1);
+                UpdateAnger(rand.Next(evilStateCount), 1);
             }
 
             if (numplayers == 2)
             {
                 if (rand.Next(150 - (level * 12)) == 2)
                 {
-                    UpdateAnger(rand.Next(evilVar), 2);
+                    UpdateAnger(rand.Next(evilStateCount), 2);
                 }
             }
         }
